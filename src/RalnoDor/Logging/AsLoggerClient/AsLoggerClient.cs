@@ -1,0 +1,242 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+using System.Text.RegularExpressions;
+using System.IO;
+using System.Text;
+using RalnoDor.Logging.AsLoggerClient;
+using log4net;
+
+namespace RalnoDor.Logging.AsLoggerClient
+{
+    public partial class AsLoggerClient : Form
+    {
+        private AsLogTcpClient client;
+        private bool connected;
+        private static readonly ILog log = log4net.LogManager.GetLogger(typeof(AsLoggerClient));
+
+        /// <summary>
+        /// The log folder is created before log4net is configured, because the rolling file
+        /// appender writes into it.
+        /// </summary>
+        public AsLoggerClient()
+        {
+            InitializeComponent();
+
+            String logfileFolder = global::System.IO.Path.Combine(global::System.Environment.GetFolderPath(global::System.Environment.SpecialFolder.ApplicationData), "AsLoggerClient");
+            if (!global::System.IO.Directory.Exists(logfileFolder))
+                global::System.IO.Directory.CreateDirectory(logfileFolder);
+
+            String config = "<?xml version=\"1.0\" encoding=\"utf-8\" ?>";
+            config += "<log4net>";
+            config += "<appender name=\"RollingLogFileAppender\" type=\"log4net.Appender.RollingFileAppender\">";
+            // The path is put into the XML without escaping, so a folder name containing a quote
+            // or an ampersand would break the configuration.
+            config += "<file value=\"" + logfileFolder + "\\logfile.txt\" />";
+            config += "<appendToFile value=\"false\" />";
+            config += "   <rollingStyle value=\"Size\" />";
+            config += "   <maxSizeRollBackups value=\"10\" />";
+            config += "   <layout type=\"log4net.Layout.PatternLayout\">";
+            config += "     <conversionPattern value=\"%date %-5level - %message%newline\" />";
+            config += "   </layout>";
+            config += " </appender>";
+
+            config += " <appender name=\"RichTextAppender\" type=\"RalnoDor.Logging.AsLoggerClient.RichTextAppender\">";
+            config += "   <layout type=\"log4net.Layout.PatternLayout\">";
+            config += "     <header value=\"[Header]&#13;&#10;\" />";
+            config += "     <footer value=\"[Footer]&#13;&#10;\" />";
+            config += "     <conversionPattern value=\"%date %-5level %logger - %message%newline\" />";
+            config += "   </layout>";
+            config += " </appender>";
+
+            config += " <appender name=\"GridViewAppender\" type=\"RalnoDor.Logging.AsLoggerClient.GridViewAppender\">";
+            config += "   <layout type=\"log4net.Layout.PatternLayout\">";
+            config += "     <header value=\"[Header]&#13;&#10;\" />";
+            config += "     <footer value=\"[Footer]&#13;&#10;\" />";
+            // The "::" separators are the column boundaries that GridViewAppender splits on.
+            // Changing this pattern changes which grid cell each part lands in.
+            config += "     <conversionPattern value=\"%date::%-5level::%logger::%message%newline\" />";
+            config += "   </layout>";
+            config += " </appender>";
+
+            config += " <root>";
+            config += "   <level value=\"ALL\" />";
+            config += "   <appender-ref ref=\"RollingLogFileAppender\" />";
+            config += "   <appender-ref ref=\"RichTextAppender\" />";
+            config += "   <appender-ref ref=\"GridViewAppender\" />";
+            config += " </root>";
+            config += "</log4net>";
+
+            // Configuration must come before SetRichTextBox and SetGridView, because those methods
+            // look up the appender instances that it creates.
+            log4net.Config.XmlConfigurator.Configure(new MemoryStream(Encoding.UTF8.GetBytes(config)));
+
+            RichTextAppender.SetRichTextBox(logOutputTextBox);
+            GridViewAppender.SetGridView(logOutputGridView);
+
+            // Column index 2 is the Task column, in the order the designer adds the columns.
+            logOutputGridView.Columns[2].ContextMenuStrip = tasksMenuStrip;
+        }
+
+        private void connectToServer(String serverAddress, int serverPort)
+        {
+            client = new AsLogTcpClient();
+            client.serverAddress = serverAddress;
+            client.serverPort = serverPort;
+            client.Connected += new EventHandler(client_Connected);
+            client.Disconnected += new EventHandler(client_Disconnected);
+            client.Timeout += new EventHandler(client_Timeout);
+
+            client.start();
+        }
+
+        /// <summary>
+        /// Raised on the client thread. Invoke runs reconnect on the UI thread.
+        /// </summary>
+        void client_Timeout(object sender, EventArgs e)
+        {
+            if (connectButton.InvokeRequired)
+            {
+                setCallback d = new setCallback(reconnect);
+                connectButton.Invoke(d);
+            }
+            else
+                reconnect();
+        }
+
+        /// <summary>
+        /// This loops on the UI thread while connected is true, and it sleeps in 2.5-second steps
+        /// between calls to start().
+        /// </summary>
+        void reconnect()
+        {
+            // It leaves the loop only when client_Disconnected clears the flag.
+            while (connected)
+            {
+                this.client.start();
+                Thread.Sleep(2500);
+            }
+
+        }
+
+        /// <summary>
+        /// Can be raised on the client thread, so the button text is marshalled through Invoke.
+        /// </summary>
+        void client_Disconnected(object sender, EventArgs e)
+        {
+            this.connected = false;
+            if (connectButton.InvokeRequired)
+            {
+                setTextCallback d = new setTextCallback(setConnectButtonText);
+                connectButton.Invoke(d, new object[] { "Connect" });
+            }
+            else
+                setConnectButtonText("Connect");
+        }
+
+        private delegate void setCallback();
+        private delegate void setTextCallback(String text);
+
+        private void setConnectButtonText(String text)
+        {
+            this.connectButton.Text = text;
+        }
+
+        void client_Connected(object sender, EventArgs e)
+        {
+            this.connected = true;
+
+            if (connectButton.InvokeRequired)
+            {
+                setTextCallback d = new setTextCallback(setConnectButtonText);
+                connectButton.Invoke(d, new object[] { "Disconnect" });
+            }
+            else
+                setConnectButtonText("Disconnect");
+        }
+
+
+        /// <summary>
+        /// The port text must be numeric, or Convert.ToInt32 throws. The address is added to the
+        /// history only when it contains a dotted IPv4 address, and only once.
+        /// </summary>
+        private void connectButton_Click(object sender, EventArgs e)
+        {
+            if (!this.connected)
+            {
+                String ipAddress = this.serverIpAddress.Text;
+                int port = Convert.ToInt32(this.serverPortNumber.Text);
+                connectToServer(ipAddress, port);
+
+                Regex ip = new Regex(@"\b(?:(?:25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(?:25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\b", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+                Match mIP = ip.Match(serverIpAddress.Text);
+
+                while (mIP.Success)
+                {
+                    if (!this.serverIpAddress.Items.Contains(this.serverIpAddress.Text))
+                        this.serverIpAddress.Items.Add(this.serverIpAddress.Text);
+
+                    mIP = mIP.NextMatch();
+                }
+
+
+            }
+            else
+            {
+                // The worker checks this flag about every 10 ms and then closes the socket, which
+                // raises Disconnected.
+                this.client.stop = true;
+            }
+        }
+
+        /// <summary>
+        /// Only requests a stop. The worker thread may still run briefly after the form closes.
+        /// </summary>
+        private void AsLoggerClient_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (this.client != null)
+            {
+                this.client.stop = true;
+            }
+        }
+
+        private void clearToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            this.logOutputTextBox.Text = "";
+            this.logOutputGridView.Rows.Clear();
+        }
+
+        private void AsLoggerClient_Load(object sender, EventArgs e)
+        {
+            this.serverIpAddress.Items.Add("127.0.0.1");
+            this.serverIpAddress.SelectedIndex = 0;
+        }
+
+        /// <summary>
+        /// The flags are static, so one checkbox filters every appender instance of each type.
+        /// </summary>
+        private void infoCheckBox_CheckedChanged(object sender, EventArgs e)
+        {
+            RichTextAppender.InfoEnabled = infoCheckBox.Checked;
+            GridViewAppender.InfoEnabled = infoCheckBox.Checked;
+        }
+
+        private void debugCheckBox_CheckedChanged(object sender, EventArgs e)
+        {
+            RichTextAppender.DebugEnabled = debugCheckBox.Checked;
+            GridViewAppender.DebugEnabled = debugCheckBox.Checked;
+        }
+
+        private void errorCheckBox_CheckedChanged(object sender, EventArgs e)
+        {
+            RichTextAppender.ErrorEnabled = errorCheckBox.Checked;
+            GridViewAppender.ErrorEnabled = errorCheckBox.Checked;
+        }
+
+        private void fatalCheckBox_CheckedChanged(object sender, EventArgs e)
+        {
+            RichTextAppender.FatalEnabled = fatalCheckBox.Checked;
+            GridViewAppender.FatalEnabled = fatalCheckBox.Checked;
+        }
+    }
+}
