@@ -48,22 +48,14 @@ namespace RalnoDor.Logging.AsLoggerClient
         public event EventHandler Timeout;
 
         /// <summary>
-        /// The first call creates and starts the worker thread. Later calls restart the same Thread
-        /// object, which only works while it has never been started.
+        /// Each call creates and starts a new worker thread, so a reconnect can call it again.
         /// </summary>
         public void start()
         {
-            if (tcpClient == null)
-            {
-                log.Info("Connecting to server " + this.serverAddress + ":" + this.serverPort);
-                clientThread = new Thread(runClient);
-                clientThread.Name = "LogClientThread";
-                clientThread.Start();
-            }
-            else
-            {
-                clientThread.Start();
-            }
+            log.Info("Connecting to server " + this.serverAddress + ":" + this.serverPort);
+            clientThread = new Thread(runClient);
+            clientThread.Name = "LogClientThread";
+            clientThread.Start();
         }
 
         public void runClient()

@@ -91,27 +91,24 @@ namespace RalnoDor.Logging.AsLoggerClient
         }
 
         /// <summary>
-        /// Raised on the client thread. Invoke runs reconnect on the UI thread.
+        /// Raised on the client thread. reconnect runs on a thread of its own, so neither the
+        /// window nor the ending client thread waits for it.
         /// </summary>
         void client_Timeout(object sender, EventArgs e)
         {
-            if (connectButton.InvokeRequired)
-            {
-                setCallback d = new setCallback(reconnect);
-                connectButton.Invoke(d);
-            }
-            else
-                reconnect();
+            new Thread(reconnect).Start();
         }
 
         /// <summary>
-        /// This loops on the UI thread while connected is true, and it sleeps in 2.5-second steps
-        /// between calls to start().
+        /// This waits for the old connection to end, then calls start() in 2.5-second steps until
+        /// a connection is up again or a stop is requested.
         /// </summary>
         void reconnect()
         {
-            // It leaves the loop only when client_Disconnected clears the flag.
+            // client_Disconnected clears the flag once the old connection has ended.
             while (connected)
+                Thread.Sleep(10);
+            while (!connected && !this.client.stop)
             {
                 this.client.start();
                 Thread.Sleep(2500);
@@ -128,13 +125,14 @@ namespace RalnoDor.Logging.AsLoggerClient
             if (connectButton.InvokeRequired)
             {
                 setTextCallback d = new setTextCallback(setConnectButtonText);
-                connectButton.Invoke(d, new object[] { "Connect" });
+                // Invoke throws once the window is closed; the text is then dropped.
+                try { connectButton.Invoke(d, new object[] { "Connect" }); }
+                catch (Exception) { }
             }
             else
                 setConnectButtonText("Connect");
         }
 
-        private delegate void setCallback();
         private delegate void setTextCallback(String text);
 
         private void setConnectButtonText(String text)
@@ -149,7 +147,9 @@ namespace RalnoDor.Logging.AsLoggerClient
             if (connectButton.InvokeRequired)
             {
                 setTextCallback d = new setTextCallback(setConnectButtonText);
-                connectButton.Invoke(d, new object[] { "Disconnect" });
+                // Invoke throws once the window is closed; the text is then dropped.
+                try { connectButton.Invoke(d, new object[] { "Disconnect" }); }
+                catch (Exception) { }
             }
             else
                 setConnectButtonText("Disconnect");

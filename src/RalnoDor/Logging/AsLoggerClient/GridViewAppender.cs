@@ -5,6 +5,7 @@ using System.Threading;
 using System.Drawing;
 using System.Collections;
 using System.Windows.Forms;
+using log4net;
 using log4net.Core;
 using log4net.Appender;
 using log4net.Layout;
@@ -122,9 +123,10 @@ namespace RalnoDor.Logging.AsLoggerClient
         {
             try
             {
-                // Cloning row 0 copies the grid's column layout. Row 0 is the new-row placeholder,
-                // which lets this work even when the grid is empty.
-                DataGridViewRow newRow = (DataGridViewRow)Grid.Rows[0].Clone();
+                // A row made from the grid's own columns has cells and a style of its own, so it
+                // takes neither the colour nor the selection of another row.
+                DataGridViewRow newRow = new DataGridViewRow();
+                newRow.CreateCells(Grid);
                 // With the pattern "date::level::logger::task :: message", a network item splits
                 // into five parts. Index 2 is the logger, which is replaced by the task at index
                 // 3, and index 4 is the message. A local line splits into only three parts, with
