@@ -32,8 +32,8 @@ namespace RalnoDor.Logging.AsLoggerClient.Tests
 		}
 
 		/// <summary>
-		/// A connected client is ended first, so that no client thread still logs while the next
-		/// test's form logs on its own thread.
+		/// A connected client is ended first, so that no client thread still logs into the next
+		/// test's controls.
 		/// </summary>
 		public void Dispose()
 		{
@@ -138,10 +138,14 @@ namespace RalnoDor.Logging.AsLoggerClient.Tests
 			Assert.All(new[] { "infoCheckBox", "debugCheckBox", "errorCheckBox", "fatalCheckBox" }, name => Assert.True(Get<CheckBox>(name).Checked));
 			Assert.Equal(new[] { "Time Stamp", "Level", "Task", "Message" }, Get<DataGridView>("logOutputGridView").Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
 
+			TextBox port = Get<TextBox>("serverPortNumber");
+			port.Focus();
 			controller.Info("Main :: started");
 
 			Assert.Contains("INFO  Controller - Main :: started", Box.Text);
 			Assert.Contains("INFO  - Main :: started", LogFile());
+			// A logged line leaves the keyboard focus where the user put it.
+			Assert.True(port.Focused);
 		}
 
 		[Fact]
@@ -171,10 +175,15 @@ namespace RalnoDor.Logging.AsLoggerClient.Tests
 		}
 
 		[Fact]
-		public void ClearLogEmptiesTheAppendersControls()
+		public void AppendersTakeLinesFromAnotherThreadAndClearLogEmptiesTheirControls()
 		{
-			controller.Error("Main :: to clear");
-			Assert.Single(Rows);
+			// The window's thread takes no messages until the other thread's call has returned: a
+			// logging thread that waited for it would hold the appenders' lock against it.
+			Thread thread = new Thread(() => controller.Error("Main :: to clear"));
+			thread.Start();
+			bool returned = thread.Join(2000);
+			WaitFor(() => Rows.Length == 1 && Box.Text.Contains("to clear"));
+			Assert.True(returned);
 
 			RichTextAppender.ClearLog();
 			GridViewAppender.ClearLog();
@@ -197,13 +206,15 @@ namespace RalnoDor.Logging.AsLoggerClient.Tests
 		}
 
 		[Fact]
-		public void ConnectShowsEveryItemOfAReport()
+		public void ConnectShowsEveryItemOfEachReport()
 		{
 			TcpClient peer = Connect("127.0.0.1");
 
-			Send(peer, Report(Item(60, 250, "WARN", "StretchRod", "rod stretched"), Item(61, 5, "BOGUS", "Main", "odd level")));
+			// Two report lines in one write; nothing follows them.
+			Send(peer, Report(Item(60, 250, "WARN", "StretchRod", "rod stretched"), Item(61, 5, "BOGUS", "Main", "odd level"))
+				+ "\n" + Report(Item(62, 0, "INFO", "Main", "cycle done")));
 
-			WaitFor(() => Rows.Length == 2);
+			WaitFor(() => Rows.Length == 3);
 			Assert.Equal(new[] { "1970-01-01 00:01:00,250", "WARN", "StretchRod", "rod stretched" }, Cells(Rows[0]));
 			Assert.Equal(new[] { "1970-01-01 00:01:01,005", "ERROR", "Main", "odd level" }, Cells(Rows[1]));
 			Assert.Contains("1970-01-01 00:01:00,250 WARN  Controller - StretchRod :: rod stretched", Box.Text);

@@ -68,6 +68,9 @@ namespace RalnoDor.Logging.AsLoggerClient
                 tcpClient = new TcpClient(serverAddress, serverPort);
                 NetworkStream stream = tcpClient.GetStream();
                 StreamReader reader = new StreamReader(stream);
+                // Set once a line has been read; the reader may then hold lines that the stream
+                // no longer reports as available.
+                String message = null;
 
                 log.Info("Connected to server " + this.serverAddress + ":" + this.serverPort);
                 if (Connected != null)
@@ -83,11 +86,12 @@ namespace RalnoDor.Logging.AsLoggerClient
                     }
 
                     // Polling DataAvailable keeps the loop from blocking, so the stop flag and
-                    // timeout are checked every 10 ms. ReadLine can still block once a partial
-                    // line arrives.
-                    if (stream.DataAvailable)
+                    // timeout are checked every 10 ms. Peek, asked only after a line has been
+                    // read, finds lines already in the reader's buffer. ReadLine can still block
+                    // once a partial line arrives.
+                    if (stream.DataAvailable || (message != null && reader.Peek() >= 0))
                     {
-                        String message = reader.ReadLine();
+                        message = reader.ReadLine();
                         lastPacketTimeStamp = DateTime.Now;
                         // A malformed report is logged and skipped, and the connection stays open.
                         try

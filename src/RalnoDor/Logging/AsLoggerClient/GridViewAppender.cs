@@ -95,14 +95,16 @@ namespace RalnoDor.Logging.AsLoggerClient
 
 
             // Appends come from the network thread, so grid access is marshalled to the UI thread.
+            // BeginInvoke does not wait for it, so the appender's lock is never held while the UI
+            // thread waits for that lock.
             if (Grid.InvokeRequired)
             {
                 AppendTextCallback d = new AppendTextCallback(AppendText);
-                // Invoke can throw while the form is closing or after the grid is disposed. Those
-                // errors are dropped so logging never throws.
+                // BeginInvoke can throw while the form is closing or after the grid is disposed.
+                // Those errors are dropped so logging never throws.
                 try
                 {
-                    Grid.Invoke(d, new object[] { text, level });
+                    Grid.BeginInvoke(d, new object[] { text, level });
                 }
                 catch (Exception)
                 {
@@ -129,9 +131,9 @@ namespace RalnoDor.Logging.AsLoggerClient
                 newRow.CreateCells(Grid);
                 // With the pattern "date::level::logger::task :: message", a network item splits
                 // into five parts. Index 2 is the logger, which is replaced by the task at index
-                // 3, and index 4 is the message. A local line splits into only three parts, with
-                // no message cell.
-                String[] values = text.Split(new String[] { "::" }, StringSplitOptions.None);
+                // 3, and index 4 is the message, which keeps any "::" of its own. A local line
+                // splits into only three parts, with no message cell.
+                String[] values = text.Split(new String[] { "::" }, 5, StringSplitOptions.None);
 
                 newRow.Cells[0].Value = values[0];
                 newRow.Cells[1].Value = values[1];

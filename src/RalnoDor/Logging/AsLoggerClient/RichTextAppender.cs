@@ -48,12 +48,13 @@ namespace RalnoDor.Logging.AsLoggerClient
 			else if (level == Level.Error) { if (!ErrorEnabled) return; }
 			else if (level == Level.Fatal) { if (!FatalEnabled) return; }
 
-			// Invoke blocks the logging thread until the UI thread has appended the text. If the
-			// window is closing, Invoke throws and the message is dropped.
+			// BeginInvoke hands the text to the UI thread without waiting for it, so a logging
+			// thread never holds the appender's lock while the UI thread waits for that lock. If the
+			// window is closing, BeginInvoke throws and the message is dropped.
 			if (Box.InvokeRequired)
 			{
 				AppendTextCallback c = new AppendTextCallback(this.AppendText);
-				try { Box.Invoke(c, new object[] { text, level }); }
+				try { Box.BeginInvoke(c, new object[] { text, level }); }
 				catch (Exception) { }
 			}
 			else
@@ -88,7 +89,7 @@ namespace RalnoDor.Logging.AsLoggerClient
 				// selected colour and keeps the view scrolled to the newest line.
 				Box.SelectionStart = Box.TextLength;
 				Box.ScrollToCaret();
-				Box.Select();
+				Box.Select(Box.TextLength, 0);
 				Box.SelectionLength = 0;
 				System.Threading.Thread.Sleep(5);
 			}
