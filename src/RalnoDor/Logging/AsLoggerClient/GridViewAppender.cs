@@ -19,7 +19,7 @@ namespace RalnoDor.Logging.AsLoggerClient
     public class GridViewAppender : AppenderSkeleton
     {
         /// <summary>
-        /// Matches AppendText so that Invoke can marshal both the text and the level to the UI
+        /// Matches AppendText so that BeginInvoke can marshal both the text and the level to the UI
         /// thread.
         /// </summary>
         private delegate void AppendTextCallback(string text, Level level);
