@@ -162,7 +162,7 @@ namespace RalnoDor.Logging.AsLoggerClient
             XmlNode messageElement = logItemNode.SelectSingleNode(MESSAGE_TAG);
             XmlNode taskNameElement = logItemNode.SelectSingleNode(TASKNAME_TAG);
 
-            String log = logElement.InnerText;
+            String loggerName = logElement.InnerText;
             String timestamp = timestampElement.InnerText;
             String timestampMillis = timestampMillisElement.InnerText;
             String level = levelElement.InnerText;
@@ -171,7 +171,7 @@ namespace RalnoDor.Logging.AsLoggerClient
 
             LoggingEventData loggingEventData = new LoggingEventData();
 
-            loggingEventData.LoggerName = log;
+            loggingEventData.LoggerName = loggerName;
 
             // The date is seconds since the Unix epoch, plus millis. For example, 60 and 250 give
             // 1970-01-01 00:01:00.250. The result is not converted to local time.
@@ -201,7 +201,7 @@ namespace RalnoDor.Logging.AsLoggerClient
                 loggingEventData.Level = Level.Error;
 
             LoggingEvent loggingEvent = new LoggingEvent(loggingEventData);
-            log4net.LogManager.GetLogger(log).Logger.Log(loggingEvent);
+            log4net.LogManager.GetLogger(loggerName).Logger.Log(loggingEvent);
         }
     }
 }
