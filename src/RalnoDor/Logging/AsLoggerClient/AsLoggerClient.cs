@@ -23,9 +23,9 @@ namespace RalnoDor.Logging.AsLoggerClient
         {
             InitializeComponent();
 
-            String logfileFolder = global::System.IO.Path.Combine(global::System.Environment.GetFolderPath(global::System.Environment.SpecialFolder.ApplicationData), "AsLoggerClient");
-            if (!global::System.IO.Directory.Exists(logfileFolder))
-                global::System.IO.Directory.CreateDirectory(logfileFolder);
+            String logfileFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AsLoggerClient");
+            if (!Directory.Exists(logfileFolder))
+                Directory.CreateDirectory(logfileFolder);
 
             String config = "<?xml version=\"1.0\" encoding=\"utf-8\" ?>";
             config += "<log4net>";
