@@ -74,8 +74,7 @@ namespace RalnoDor.Logging.AsLoggerClient
             RichTextAppender.SetRichTextBox(logOutputTextBox);
             GridViewAppender.SetGridView(logOutputGridView);
 
-            // Column index 2 is the Task column, in the order the designer adds the columns.
-            logOutputGridView.Columns[2].ContextMenuStrip = tasksMenuStrip;
+            TaskName.ContextMenuStrip = tasksMenuStrip;
         }
 
         private void connectToServer(String serverAddress, int serverPort)
